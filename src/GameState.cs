@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GameState : MonoBehaviour 
+{
+    public static eGameState state;
+}
