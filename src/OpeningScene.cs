@@ -239,7 +239,7 @@ public class OpeningScene : MonoBehaviour
                 string time = s.Substring(2);//获取到的时间格式1396587220，去掉前两位
                 System.DateTime dtStart = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
                 long lTime = System.Int64.Parse(time);
-                System.TimeSpan toNow = new System.TimeSpan(lTime);
+                System.TimeSpan toNow = System.TimeSpan.FromSeconds(lTime);
                 System.DateTime timeNow = dtStart.Add(toNow);//得到的新时间
 
                 if (isCanLogin(timeNow))

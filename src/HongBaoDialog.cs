@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class HongBaoDialog : MonoBehaviour
+{
+	public static HongBaoDialog Instance;
+
+	void Awake()
+	{
+		Instance = this;
+	}
+}

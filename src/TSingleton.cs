@@ -1,0 +1,19 @@
+namespace ZPStudio
+{
+	public class TSingleton<T> where T : new()
+	{
+		static T instance;
+
+		public static T Instance
+		{
+			get
+			{
+				if (instance == null)
+				{
+					instance = new T();
+				}
+				return instance;
+			}
+		}
+	}
+}

@@ -1,0 +1,7 @@
+//换角色前的状态
+public class TmpRecordMgr
+{
+	public int OldRoleId;
+	public float OldHp;
+	public int ChangeRoleId;
+}
