@@ -56,6 +56,12 @@ namespace UnityEngine
 			{
 				Component clone = (Component)c.MemberwiseClone();
 				clone.gameObject = copy;
+				if (clone is MonoBehaviour b)
+				{
+					b.awoken = b.started = false;
+					b.routines = new List<Routine>();
+					b.invokes = new List<KeyValuePair<string, double>>();
+				}
 				copy.components.Add(clone);
 			}
 			foreach (Transform child in original.transform.children) Clone(child.gameObject, copy.transform);
