@@ -45,7 +45,7 @@ public class OpeningScene : MonoBehaviour
         string uid = ZPStudio.TSingleton<AldeniaSDK>.Instance.GetUID();
         Uid.text = uid == null || uid.Equals(string.Empty) ? string.Empty : "玩家编号:" + ZPStudio.TSingleton<AldeniaSDK>.Instance.GetUID();
         Invoke("wait", 3f);
-        canLoading = true;
+        canLoading = false;
         GameObject panel = UIManager.instance.GetPanel("HintPanel");
         if(!panel.activeSelf && UIManager.isShowGiftInCover)
         {

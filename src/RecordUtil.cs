@@ -30,6 +30,8 @@ public class RecordData
     public int mDepth = -1;
     //左右索引
     public int mWidth = -1;
+    //从根到该级的左右索引路径
+    public string mPath;
     //父级
     public Transform mParent;
     //子级
@@ -55,6 +57,7 @@ public class RecordUtil
         data.localScale = trans.localScale;
         data.prefabUid = prefabUid;
         data.mDepth = sDepth;
+        data.mPath = GetPath(trans, sDepth);
 
         if (sDepth == -1)
         {
@@ -124,11 +127,15 @@ public class RecordUtil
             {
                 dDepth++;
 
-                var child = r.GetChildRecordData(info.prefabUid, dDepth, i);
+                var child = r.GetChildRecordData(info.prefabUid, dDepth, i, GetPath(trans.GetChild(i), dDepth));
 
                 if (child != null)
                 {
                     Deserialize(trans.GetChild(i), child);
+                }
+                else
+                {
+                    dDepth--;
                 }
             }
         }
@@ -137,5 +144,11 @@ public class RecordUtil
         {
             dDepth--;
         }
+    }
+
+    //从根到该级的左右索引路径
+    static string GetPath(Transform trans, int depth)
+    {
+        return depth < 0 ? string.Empty : GetPath(trans.parent, depth - 1) + "/" + trans.GetSiblingIndex();
     }
 }

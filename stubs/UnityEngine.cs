@@ -259,6 +259,7 @@ namespace UnityEngine
 
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
+		public int GetSiblingIndex() => parent.children.IndexOf(this);
 	}
 
 	public struct Vector3

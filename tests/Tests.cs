@@ -96,6 +96,7 @@ public class CoverTests : SceneTest
 	public void LoadingGoesToTheRolePanelUnlessLoginRewardIsOpen()
 	{
 		Open();
+		Run(3);
 		UIManager.instance.ShowPanel("Panel_Login", 0, true);
 		scene.OnLoading();
 		LoginRewardPanel.Instance.gameObject.SetActive(false);
@@ -305,8 +306,8 @@ public class LevelTests : SceneTest
 	public void RecordRestoresTheTreeWithDoRecordAndTheObjectWithout()
 	{
 		DoRecord doRecord = new GameObject("DoRecord").AddComponent<DoRecord>();
-		Transform box = Child(level.transform, "Box"), a1 = Child(Child(box, "a"), "a1");
-		Child(box, "b");
+		Transform box = Child(level.transform, "Box"), a = Child(box, "a"), a1 = Child(a, "a1"), b1 = Child(Child(box, "b"), "b1");
+		b1.localPosition = new Vector3(0, 1, 0);
 		box.position = new Vector3(1, 2, 3);
 		box.localScale = new Vector3(2, 2, 2);
 		box.gameObject.AddComponent<Renderer>().lightmapIndex = 4;
@@ -316,11 +317,12 @@ public class LevelTests : SceneTest
 		{
 			RecordData data = info.Serialized(9);
 			Assert.Equal((7, 9, 3f, 2f, 4, level.transform), (data.prefabId, data.prefabUid, data.position.z, data.localScale.x, data.lightmap.lightmapIndex, data.mParent));
-			a1.localPosition = new Vector3(0, 5, 0);
+			a1.localPosition = b1.localPosition = new Vector3(0, 5, 0);
 			box.position = new Vector3(9, 9, 9);
+			Child(a, "unrecorded");
 			info.Deserialize(data);
-			Assert.Equal((3f, restored), (box.position.z, a1.position.y));
-			if (restored == 2) Assert.Equal(new[] { (1, 0), (0, 0), (0, 1) }, doRecord.otherChildDataList.Select(d => (d.mDepth, d.mWidth)));
+			Assert.Equal((3f, restored, restored == 2 ? 3 : 7), (box.position.z, a1.position.y, b1.position.y));
+			if (restored == 2) Assert.Equal(new[] { (1, 0), (0, 0), (1, 0), (0, 1) }, doRecord.otherChildDataList.Select(d => (d.mDepth, d.mWidth)));
 			UnityEngine.Object.Destroy(doRecord.gameObject);
 		}
 	}
