@@ -127,7 +127,7 @@ public class RecordUtil
             {
                 dDepth++;
 
-                var child = r.GetChildRecordData(info.prefabUid, dDepth, i, GetPath(trans.GetChild(i), dDepth));
+                var child = r.GetChildRecordData(info.prefabUid, dDepth, i, info.mPath + "/" + i);
 
                 if (child != null)
                 {
