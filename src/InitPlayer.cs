@@ -32,7 +32,7 @@ public class InitPlayer : MonoBehaviour {
 		{
 			//获取熊二的贴图
 			GameObject gameCompleteTrigger = GameObject.Find("Game Complete");
-            if ((bool)gameCompleteTrigger)
+            if (gameCompleteTrigger != null)
             {
                 GameObject gcxiongEr = gameCompleteTrigger.GetComponent<GameCompleteTrigger>().xiongEr;
                 Texture2D xiongerTexture = Resources.Load("texture/chr/texture_xiongda", typeof(Texture2D)) as Texture2D;
