@@ -226,8 +226,6 @@ public class OpeningScene : MonoBehaviour
     {
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {
-            Hashtable headerTable = new Hashtable();
-            headerTable.Add("content", "text/html; charset=utf-8");
             Dictionary<string, string> headers = new Dictionary<string, string>();
             headers.Add("content", "text/html; charset=utf-8");
             WWW web = new WWW("http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1", null, headers);
@@ -235,8 +233,7 @@ public class OpeningScene : MonoBehaviour
             canLoading = true;
             if (web.error == null && web.text != null)
             {
-                string s = web.text;
-                string time = s.Substring(2);//获取到的时间格式1396587220，去掉前两位
+                string time = web.text.Substring(2);//获取到的时间格式1396587220，去掉前两位
                 System.DateTime dtStart = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
                 long lTime = System.Int64.Parse(time);
                 System.TimeSpan toNow = System.TimeSpan.FromSeconds(lTime);
@@ -256,7 +253,6 @@ public class OpeningScene : MonoBehaviour
         }
         else
         {
-            System.DateTime dtStart = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
             System.DateTime timeNow = System.DateTime.Now;
             if (isCanLogin(timeNow))
             {
