@@ -7,12 +7,12 @@ public static class GameRecordUtil
 
 	public static int GetInt(string key)
 	{
-		return PlayerPrefs.GetInt(key, 0);
+		return DataUtil.GetInt(key);
 	}
 
 	public static void SetInt(string key, int value)
 	{
-		PlayerPrefs.SetInt(key, value);
+		DataUtil.SetInt(key, value);
 	}
 
 	public static float MusicVolumn
